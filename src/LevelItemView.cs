@@ -1,7 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using UnityEngine.UI;
-using SYVORIX.AY_GridView;
+using static SYVORIX.AY_GridView;
 
 /// <summary>
 /// Grid cell for one level. item.args must be a Hashtable holding "level" and "progressState".

@@ -3,7 +3,8 @@ using System;
 using System.Collections;
 using UnityEngine.UI;
 using SYVORIX.UIFrame;
-using SYVORIX.AY_GridView;
+using SYVORIX;
+using static SYVORIX.AY_GridView;
 
 /// <summary>
 /// Board cell that lists the packs of one group in a nested grid, and reports its own size to

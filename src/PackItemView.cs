@@ -2,7 +2,7 @@ using UnityEngine;
 using System;
 using System.Collections;
 using UnityEngine.UI;
-using SYVORIX.AY_GridView;
+using static SYVORIX.AY_GridView;
 using SYVORIX.AY_Properties;
 
 public class PackItemView: AY_GridItemViewBase
