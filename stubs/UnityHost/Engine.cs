@@ -60,6 +60,7 @@ namespace UnityHost
 			foreach (Coroutine c in coroutines.ToArray())
 				if (c.Ready && c.owner.go.activeInHierarchy) c.Step();
 			coroutines.RemoveAll(c => c.done);
+			UnityEngine.UI.LayoutGroup.LayoutAll();
 			foreach (KeyValuePair<float, Object> d in destroyQueue.ToArray())
 				if (d.Key <= Time.time + 1e-4f) { destroyQueue.Remove(d); DestroyNow(d.Value); }
 			Input.EndFrame();

@@ -170,19 +170,17 @@ namespace UnityHost
 				HorizontalLayoutGroup line = go.GetComponent<HorizontalLayoutGroup>();
 				if ((grid != null && grid.constraint == GridLayoutGroup.Constraint.FixedColumnCount) || (line != null && go.transform.childCount > 0 && go.GetComponentInChildren<Text>() != null && go.GetComponent<Button>() == null))
 				{
-					List<string> cells = new List<string>();
-					foreach (Transform c in go.transform.children)
+					List<Transform> children = new List<Transform>(go.transform.children);
+					children.Sort((a, b) => a.localPosition.y != b.localPosition.y ? b.localPosition.y.CompareTo(a.localPosition.y) : a.localPosition.x.CompareTo(b.localPosition.x));
+					string row = null;
+					for (int i = 0; i < children.Count; i++)
 					{
-						cells.Add(Cell(c.gameObject));
+						row = (i > 0 && children[i].localPosition.y == children[i - 1].localPosition.y ? row + " " : (row != null ? row + " ]\n" : string.Empty) + "  [ ") + Cell(children[i].gameObject);
 						List<GameObject> sub = new List<GameObject>();
-						Engine.Subtree(c.gameObject, sub);
+						Engine.Subtree(children[i].gameObject, sub);
 						done.UnionWith(sub);
 					}
-					int cols = grid != null ? Mathf.Max(1, grid.constraintCount) : Mathf.Max(1, cells.Count);
-					List<string> rows = new List<string>();
-					for (int i = 0; i < cells.Count; i += cols) rows.Add("  [ " + string.Join(" ", cells.GetRange(i, Mathf.Min(cols, cells.Count - i))) + " ]");
-					if (grid != null && (grid.startCorner == GridLayoutGroup.Corner.LowerLeft || grid.startCorner == GridLayoutGroup.Corner.LowerRight)) rows.Reverse();
-					foreach (string r in rows) sb.AppendLine(r);
+					if (row != null) sb.AppendLine(row + " ]");
 					continue;
 				}
 				if (go.transform.parent != null && go.transform.parent.parent == null) sb.AppendLine("[" + go.name.Replace("(Clone)", "") + "]");
