@@ -642,11 +642,11 @@ public class AY_GridView : MonoBehaviour
 			if(_selectedIndices.Length > 0)
 			{
 				List<int> indices = new List<int>(_selectedIndices);
-				// Only selections at or after the changed position move. If the change is past the
-				// last selected index, nothing shifts and no selection event fires.
+				// Only selections after the removed position move, selected or not: {2, 8} minus 5 is
+				// {2, 7}. If the change is past the last selected index, no selection event fires.
 				if(value.index <= indices[indices.Count-1] )
 				{
-					int startIndex = 0;
+					int startIndex = indices.FindIndex(index => index > value.index);
 					if(indices.IndexOf(value.index) != -1)
 					{
 						for(int i=0; i<indices.Count; i++)
