@@ -1,7 +1,7 @@
 using UnityEngine;
 using UnityEngine.Events;
 using RalbeVex.Public;
-using SimpleJSON;
+using System.Collections.Generic;
 using SYVORIX.UIFrame;
 
 /// <summary>
@@ -48,35 +48,44 @@ public static class HintMgr
 	}
 
 	/// <summary>
-	/// The goods on sale, from the config: [{"id":..., "hints":..., "price":...}].
+	/// The goods on sale, from the config's "goods": "id:hints,id:hints" (in shop order).
 	/// </summary>
-	public static JSONNode Goods
+	public static Dictionary<string, int> Goods
 	{
-		get { return JSONNode.Parse(AY_Data.GetString("appparams", "goods", "[]")); }
+		get
+		{
+			Dictionary<string, int> goods = new Dictionary<string, int>();
+			foreach (string item in AY_Data.GetString("appparams", "goods").Split(','))
+			{
+				string[] parts = item.Split(':');
+				if (parts.Length == 2)
+				{
+					goods[parts[0].Trim()] = int.Parse(parts[1]);
+				}
+			}
+			return goods;
+		}
 	}
 
+	/// <summary>
+	/// Buys through the store (the caller has shown the loading hud); paid adds the goods' hints,
+	/// unpaid keeps the goods for a retry and opens ShopFailedDialog.
+	/// </summary>
 	public static void Buy(string goodsId)
 	{
-		AY_ViewManager.main.SetDisable();
-		AY_ViewManager.SetLoadingHud(true, 8f, false);
 		AY_Store.Buy(goodsId, (bool paid) =>
 		{
 			AY_ViewManager.SetLoadingHud(false, 8f, false);
 			AY_ViewManager.main.SetEnable();
-			if (paid)
-			{
-				foreach (JSONNode goods in Goods.Children)
-				{
-					if (goods["id"].Value == goodsId)
-					{
-						IncreaseHint(goods["hints"].AsInt, 1, goodsId, 0.017f);
-					}
-				}
-			}
-			else
+			int hints;
+			if (!paid)
 			{
 				BuyFailedGoodsId = goodsId;
 				AY_ViewManager.main.PopupDialogByDef("ShopFailedDialog");
+			}
+			else if (Goods.TryGetValue(goodsId, out hints))
+			{
+				IncreaseHint(hints, 1, goodsId, 0.017f);
 			}
 		});
 	}
