@@ -145,13 +145,14 @@ namespace UnityHost
 			return t != null && t.enabled && t.color.a * Alpha(go) > 0.01f && !string.IsNullOrEmpty(t.text) ? t.text : null;
 		}
 
-		static string Cell(GameObject go)
+		// A grid cell with nothing to see (a cleared letter) prints as "."; in an answer line it is a blank spacer.
+		static string Cell(GameObject go, bool grid)
 		{
 			if (!go.activeInHierarchy) return ".";
 			string text = null;
 			foreach (Text t in go.GetComponentsInChildren<Text>()) if ((text = VisibleText(t.gameObject)) != null) break;
 			bool target = go.GetComponentInChildren<IPointerDownHandler>() != null;
-			if (text == null) text = go.GetComponent<Image>() is Image i && i.enabled && i.color.a > 0.01f ? "_" : " ";
+			if (text == null) text = go.GetComponent<Image>() is Image i && i.enabled && i.color.a > 0.01f ? "_" : grid ? "." : " ";
 			return target ? go.name + ":" + text : text;
 		}
 
@@ -175,7 +176,7 @@ namespace UnityHost
 					string row = null;
 					for (int i = 0; i < children.Count; i++)
 					{
-						row = (i > 0 && children[i].localPosition.y == children[i - 1].localPosition.y ? row + " " : (row != null ? row + " ]\n" : string.Empty) + "  [ ") + Cell(children[i].gameObject);
+						row = (i > 0 && children[i].localPosition.y == children[i - 1].localPosition.y ? row + " " : (row != null ? row + " ]\n" : string.Empty) + "  [ ") + Cell(children[i].gameObject, grid != null);
 						List<GameObject> sub = new List<GameObject>();
 						Engine.Subtree(children[i].gameObject, sub);
 						done.UnionWith(sub);
