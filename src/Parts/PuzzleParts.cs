@@ -1,10 +1,11 @@
 using System.IO;
 using UnityEngine;
 using UnityEngine.UI;
+using UnityEngine.EventSystems;
 using RalbeVex.Public;
 
 /// <summary>
-/// Divides its rect into columns and rows and gives the anchored position of a cell's centre.
+/// Divides its rect into columns and rows and gives the anchored position of a cell's centre (row 0 at the bottom, as on the board).
 /// </summary>
 public class Grid2D : MonoBehaviour
 {
@@ -20,14 +21,14 @@ public class Grid2D : MonoBehaviour
 	public Vector2 GetCellPositon(int col, int row)
 	{
 		Rect rect = ((RectTransform)transform).rect;
-		return new Vector2(rect.xMin + (col + 0.5f) * rect.width / columns, rect.yMax - (row + 0.5f) * rect.height / rows);
+		return new Vector2(rect.xMin + (col + 0.5f) * rect.width / columns, rect.yMin + (row + 0.5f) * rect.height / rows);
 	}
 }
 
 /// <summary>
-/// A text field: setting text raises onValueChanged; while active it takes the typed characters ('\b' deletes).
+/// A text field: setting text raises onValueChanged; while active (or after a tap on it) it takes the typed characters ('\b' deletes).
 /// </summary>
-public class SimpleInput : MonoBehaviour
+public class SimpleInput : MonoBehaviour, IPointerClickHandler
 {
 	public Text m_Text;
 	[System.NonSerialized] public System.Action<string> onValueChanged;
@@ -61,6 +62,11 @@ public class SimpleInput : MonoBehaviour
 		active = false;
 	}
 
+	public void OnPointerClick(PointerEventData eventData)
+	{
+		ActivateInputField();
+	}
+
 	void Update()
 	{
 		if (!active || Input.inputString.Length == 0)
@@ -91,7 +97,7 @@ public class U_CreatePuzzle : MonoBehaviour
 		m_Letter.text = letter == "-" ? string.Empty : letter;
 		m_Letter.fontSize = fontSize;
 		m_Background.sprite = background;
-		((RectTransform)transform).sizeDelta = Vector2.one * (700f / mapSize);
+		((RectTransform)transform).sizeDelta = Vector2.one * (((RectTransform)transform.parent).rect.width / mapSize);
 	}
 
 	public void Close()

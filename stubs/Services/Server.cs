@@ -17,14 +17,16 @@ namespace RalbeVex.Public
 
 	public static class AY_Puzzle
 	{
+		// Set only by a test: the next uploads answer no code.
+		public static bool failForTests;
 		static string Dir { get { return Path.Combine(Application.persistentDataPath, "puzzles"); } }
 		static bool Online { get { return Application.internetReachability != NetworkReachability.NotReachable; } }
 
-		// Stores the puzzle and answers its new code (base 36), or null when offline.
+		// Stores the puzzle and answers its new code (base 36) after 1.5 s, or null when offline or told to fail.
 		public static void CreatePuzzle(string levelJson, System.Action<string> callback)
 		{
 			string code = null;
-			if (Online)
+			if (Online && !failForTests)
 			{
 				Directory.CreateDirectory(Dir);
 				int n = Directory.GetFiles(Dir).Length + 1296;
@@ -32,14 +34,15 @@ namespace RalbeVex.Public
 				for (; n > 0; n /= 36) code = "0123456789ABCDEFGHIJKLMNOPQRSTUVWXYZ"[n % 36] + code;
 				File.WriteAllText(Path.Combine(Dir, code + ".json"), levelJson);
 			}
-			Engine.RunLater(() => callback(code), 15);
+			Engine.RunLater(() => callback(code), 45);
 		}
 
 		// Answers the stored puzzle's JSON, or null for an unknown code or when offline.
 		public static void FetchPuzzle(string code, System.Action<string> callback)
 		{
-			string file = Path.Combine(Dir, (code ?? string.Empty).ToUpperInvariant() + ".json");
-			string json = Online && code != null && code.Length > 0 && File.Exists(file) ? File.ReadAllText(file) : null;
+			code = (code ?? string.Empty).ToUpperInvariant();
+			string file = Path.Combine(Dir, code + ".json");
+			string json = Online && System.Text.RegularExpressions.Regex.IsMatch(code, "^[0-9A-Z]+$") && File.Exists(file) ? File.ReadAllText(file) : null;
 			Engine.RunLater(() => callback(json), 15);
 		}
 	}

@@ -170,7 +170,7 @@ namespace UnityHost
 				HorizontalLayoutGroup line = go.GetComponent<HorizontalLayoutGroup>();
 				if ((grid != null && grid.constraint == GridLayoutGroup.Constraint.FixedColumnCount) || (line != null && go.transform.childCount > 0 && go.GetComponentInChildren<Text>() != null && go.GetComponent<Button>() == null))
 				{
-					List<Transform> children = new List<Transform>(go.transform.children);
+					List<Transform> children = go.transform.children.FindAll(c => c.gameObject.activeSelf);
 					children.Sort((a, b) => a.localPosition.y != b.localPosition.y ? b.localPosition.y.CompareTo(a.localPosition.y) : a.localPosition.x.CompareTo(b.localPosition.x));
 					string row = null;
 					for (int i = 0; i < children.Count; i++)
