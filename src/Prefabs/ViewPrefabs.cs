@@ -131,6 +131,7 @@ public static partial class ViewPrefabs
 		message.mEffect = message.MessageBar.AddComponent<TweenPosition>();
 		message.mEffect.from = new Vector3(0, 1100, 0);
 		message.mEffect.to = new Vector3(0, 860, 0);
+		message.MessageBar.transform.localPosition = message.mEffect.from;
 		return message.gameObject;
 	}
 }

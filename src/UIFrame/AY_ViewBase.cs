@@ -196,7 +196,9 @@ namespace SYVORIX.UIFrame
 		{
 			AY_ViewBase view = viewManager.CreateView(name, type, transform);
 			view.ownerView = this;
+			view.SetIgnoreParentInteractable(true);
 			subViews.Add(view);
+			viewManager.UpdateCover();
 			viewManager.OpenView(view, effect, args);
 			return view;
 		}
@@ -206,6 +208,8 @@ namespace SYVORIX.UIFrame
 			subViews.Remove(view);
 			viewManager.CloseView(view, effect);
 		}
+
+		internal bool HasSubViews { get { return subViews.Count > 0; } }
 	}
 
 	public class AY_ScreenView : AY_ViewBase { }

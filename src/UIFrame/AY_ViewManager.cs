@@ -135,6 +135,7 @@ namespace SYVORIX.UIFrame
 			}
 			currScreen = (AY_ScreenView)CreateView(name, AY_ViewType.Screen, transform);
 			currScreen.transform.SetAsFirstSibling();
+			UpdateCover();
 			OpenView(currScreen, effect, args);
 		}
 
@@ -152,6 +153,10 @@ namespace SYVORIX.UIFrame
 		{
 			AY_DialogView dialog = (AY_DialogView)CreateView(name, AY_ViewType.Dialog, transform);
 			dialogs.Add(dialog);
+			if (loadingHud != null)
+			{
+				loadingHud.transform.SetAsLastSibling();
+			}
 			UpdateCover();
 			OpenView(dialog, effect, args);
 			return dialog;
@@ -166,14 +171,14 @@ namespace SYVORIX.UIFrame
 		}
 
 		/// <summary>
-		/// Only the top view takes pointer input; the views under a dialog are covered.
+		/// Only the top view takes pointer input; the views under a dialog, a screen's sub view or the loading hud are covered.
 		/// </summary>
-		void UpdateCover()
+		internal void UpdateCover()
 		{
-			AY_ViewBase top = dialogs.Count > 0 ? dialogs[dialogs.Count - 1] : currScreen;
+			AY_ViewBase top = loadingHud != null ? loadingHud : dialogs.Count > 0 ? dialogs[dialogs.Count - 1] : currScreen;
 			if (currScreen != null)
 			{
-				currScreen.canvasGroup.blocksRaycasts = currScreen == top;
+				currScreen.canvasGroup.blocksRaycasts = currScreen == top && !currScreen.HasSubViews;
 			}
 			foreach (AY_ViewBase dialog in dialogs)
 			{
@@ -237,6 +242,7 @@ namespace SYVORIX.UIFrame
 				main.loadingHud.SetIgnoreParentInteractable(true);
 				main.loadingHud.OnLoad(args);
 			}
+			main.UpdateCover();
 		}
 
 		/// <summary>

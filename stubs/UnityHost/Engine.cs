@@ -163,13 +163,11 @@ namespace UnityHost
 			{
 				List<GameObject> all = new List<GameObject>();
 				Subtree(go, all);
-				bool wasActive = go.activeInHierarchy;
+				// Every object of the subtree gets OnDisable/OnDestroy before any is marked destroyed.
+				List<GameObject> active = all.FindAll(g => g.activeInHierarchy);
 				foreach (GameObject g in all)
-				{
-					bool active = wasActive && g.activeInHierarchy;
-					foreach (Component c in g.components.ToArray()) DestroyComponent(c, active);
-					g.destroyed = true;
-				}
+					foreach (Component c in g.components.ToArray()) DestroyComponent(c, active.Contains(g));
+				foreach (GameObject g in all) g.destroyed = true;
 				if (go.rectTransform._parent != null) go.rectTransform._parent.children.Remove(go.rectTransform);
 			}
 			else if (obj is Component c && !(c is Transform)) DestroyComponent(c, c.go.activeInHierarchy);
@@ -179,9 +177,10 @@ namespace UnityHost
 		static void DestroyComponent(Component c, bool active)
 		{
 			if (c.destroyed) return;
-			if (c is Behaviour b && b.awoken && active)
+			// OnDestroy reaches every behaviour that has been awake, also on an object deactivated since.
+			if (c is Behaviour b && b.awoken)
 			{
-				if (b.enabled) Call(b, "OnDisable");
+				if (active && b.enabled) Call(b, "OnDisable");
 				Call(b, "OnDestroy");
 			}
 			if (c is MonoBehaviour mb) { mb.StopAllCoroutines(); behaviours.Remove(mb); }

@@ -41,7 +41,7 @@ namespace UnityHost
 				case "type": Input.Type(arg.Replace("\\b", "\b").Replace("\\n", "\n")); break;
 				case "back": Input.PressKey(KeyCode.Escape); break;
 				case "pause": Engine.Broadcast("OnApplicationPause", true); Engine.Broadcast("OnApplicationFocus", false); break;
-				case "resume": Engine.Broadcast("OnApplicationPause", false); Engine.Broadcast("OnApplicationFocus", true); break;
+				case "resume": RalbeVex.Public.AY_RalbeVex.movedToBack = false; Engine.Broadcast("OnApplicationPause", false); Engine.Broadcast("OnApplicationFocus", true); break;
 				case "net": Application.internetReachability = arg == "off" ? NetworkReachability.NotReachable : NetworkReachability.ReachableViaLocalAreaNetwork; break;
 				case "wait":
 					float s;
@@ -190,6 +190,7 @@ namespace UnityHost
 					|| (go.GetComponent<IPointerClickHandler>() != null && go.GetComponent<Selectable>() == null))
 					if (Selectable.GroupsAllow(go, false) && !taps.Contains(go.name)) taps.Add(go.name);
 			}
+			if (RalbeVex.Public.AY_RalbeVex.movedToBack) sb.AppendLine("(the app is in the background: resume)");
 			sb.AppendLine("  tap: " + string.Join(", ", taps));
 			return sb.ToString();
 		}
