@@ -117,12 +117,13 @@ public class ServiceTests
 		Assert.Equal(redeem.NormalColor, image.color);
 
 		GameHost.Do("tap CodeInputField", "type GIFT2024");
+		InputField field = Field();
 		Click("btn_ExcuteRedeem");
 		Assert.Contains("[LoadingHud]", TerminalPlayer.Screen());
-		Assert.False(Field().IsInteractable());
+		Assert.False(field.IsInteractable());
 		string screen = GameHost.Do("wait 1");
 		Assert.DoesNotContain("[LoadingHud]", screen);
-		Assert.True(Field().IsInteractable());
+		Assert.True(field.IsInteractable());
 		Assert.Contains("GIFT2024", screen);
 		Assert.Contains("[SettingScreen]", GameHost.Do("tap btn_Back"));
 	}
