@@ -163,8 +163,9 @@ public class FrameTests
 	{
 		Home();
 		AY_ViewManager.main.SetDisable(2);
-		Assert.EndsWith("tap: \n", GameHost.Do("tap btn_MainLevel"));
-		Assert.Contains("btn_MainLevel", GameHost.Do("wait 1"));
+		Assert.Equal("btn_MainLevel is disabled just now (try wait 1)", TerminalPlayer.Execute("tap btn_MainLevel"));
+		Assert.EndsWith("tap: \n", TerminalPlayer.Screen());
+		Assert.Contains("btn_MainLevel", GameHost.Do("wait 2"));
 
 		AY_ViewManager.main.SetDisable(1);
 		AY_ViewManager.main.SetDisable();

@@ -92,6 +92,7 @@ namespace UnityHost
 		{
 			GameObject go = Find<IPointerClickHandler>(name) ?? Find<IPointerDownHandler>(name);
 			if (go == null) return "nothing to tap called " + name;
+			if (go.GetComponent<Selectable>() is Selectable s && !s.IsInteractable()) return name + " is disabled just now (try wait 1)";
 			PointerEventData e = new PointerEventData { pointerPress = go };
 			Input.PressMouse();
 			Engine.Step();
