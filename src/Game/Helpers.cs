@@ -65,7 +65,25 @@ public static class RateHelper
 }
 
 /// <summary>
-/// Shares through the social stand-in; only the first successful share per platform has a reward
+/// Asks for a rating: its rate button opens the store page.
+/// </summary>
+public class RateDialog : AY_DialogView
+{
+	protected override void InitButton()
+	{
+		BtnActions.Add("btn_Rate", BtnRate);
+		base.InitButton();
+	}
+
+	void BtnRate()
+	{
+		RateHelper.HandleRateBtnClicked("RateDialog");
+		NormalClose();
+	}
+}
+
+/// <summary>
+/// Shares through the social stand-in; only the first successful rewarded share per platform has a reward
 /// (it sets "apprecorder" FBShare / TwitterShare).
 /// </summary>
 public static class ShareHelper
@@ -78,20 +96,20 @@ public static class ShareHelper
 
 	public static void Share(Platform platform, bool withReward, System.Action<bool, bool> callback)
 	{
-		Post(platform, AY_Localization.GetText("ShareText"), callback);
+		Post(platform, AY_Localization.GetText("ShareText"), withReward, callback);
 	}
 
 	public static void ShareStage(Platform platform, int stage, System.Action<bool, bool> callback)
 	{
-		Post(platform, string.Format(AY_Localization.GetText("ShareStage"), GameApp.levelMgr.GetMainLevelTitle(stage)), callback);
+		Post(platform, string.Format(AY_Localization.GetText("ShareStage"), GameApp.levelMgr.GetMainLevelTitle(stage)), true, callback);
 	}
 
-	static void Post(Platform platform, string text, System.Action<bool, bool> callback)
+	static void Post(Platform platform, string text, bool withReward, System.Action<bool, bool> callback)
 	{
 		string key = platform == Platform.Facebook ? "FBShare" : "TwitterShare";
 		AY_Social.Share(platform.ToString(), text, null, (bool success) =>
 		{
-			bool hasReward = success && !AY_Data.GetBool("apprecorder", key);
+			bool hasReward = withReward && success && !AY_Data.GetBool("apprecorder", key);
 			if (hasReward)
 			{
 				AY_Data.SetBool("apprecorder", key, true, true);

@@ -34,7 +34,7 @@ public class Player
 	public Player()
 	{
 		selectedMainLevel = TopMainLevel;
-		selectedSubLevel = Mathf.Min(TopSubLevel, levelMgr.packs[TopMainLevel - 1].levelCount);
+		selectedSubLevel = Mathf.Clamp(TopSubLevel, 1, levelMgr.packs[TopMainLevel - 1].levelCount);
 	}
 
 	public int SelectedMainLevel
@@ -99,6 +99,7 @@ public class Player
 		info.IsAllLevelFinished = SelectedLevel >= levelMgr.levelCount;
 		info.HasMainLevelReward = info.IsNewLevel && info.IsMainLevelFinished;
 		int level = SelectedLevel;
+		AY_GTA.TrackeventLevelEnd(1, selectedMainLevel, tryCount, level);
 		if (info.IsNewLevel)
 		{
 			TopLevel = level + 1;
