@@ -18,52 +18,9 @@ public class ProgressTests
 		return first ? GameHost.Do("tap btn_Close") : GameHost.Do();
 	}
 
-	// Plays the level's words, each time a path after which the rest can still be cleared; returns the screen right after the last swipe.
 	static string Win(string table, int n)
 	{
-		var left = Words(table, n).ToList();
-		int size = GameApp.levelMgr.GetLevelInfo(table, n)["size"].AsInt;
-		while (true)
-		{
-			var cells = Board.Read();
-			string word = null;
-			List<string> path = null;
-			foreach (string w in left)
-			{
-				path = Paths(cells, w, new List<string>()).FirstOrDefault(p => !StuckAfter(cells, size, p, left.Where(x => x != w).ToList()));
-				if (path != null) { word = w; break; }
-			}
-			string screen = GameHost.Do("swipe " + string.Join(" ", path));
-			left.Remove(word);
-			if (left.Count == 0)
-			{
-				return screen;
-			}
-			GameHost.Do("wait 1");
-		}
-	}
-
-	static IEnumerable<List<string>> Paths(Dictionary<string, char> cells, string word, List<string> path)
-	{
-		if (path.Count == word.Length) { yield return path; yield break; }
-		foreach (var cell in cells)
-		{
-			string last = path.LastOrDefault();
-			if (cell.Value != word[path.Count] || path.Contains(cell.Key) || (last != null && (System.Math.Abs(last[0] - cell.Key[0]) > 1 || System.Math.Abs(last[1] - cell.Key[1]) > 1))) continue;
-			foreach (var p in Paths(cells, word, new List<string>(path) { cell.Key })) yield return p;
-		}
-	}
-
-	static bool StuckAfter(Dictionary<string, char> cells, int size, List<string> path, List<string> rest)
-	{
-		char[,] map = new char[size, size];
-		for (int r = 0; r < size; r++) for (int c = 0; c < size; c++) map[r, c] = cells.TryGetValue("" + r + c, out char ch) && !path.Contains("" + r + c) ? ch : '-';
-		for (int c = 0; c < size; c++)
-		{
-			int to = 0;
-			for (int r = 0; r < size; r++) if (map[r, c] != '-') { char ch = map[r, c]; map[r, c] = '-'; map[to++, c] = ch; }
-		}
-		return LevelFactory.ifMapStuck(map, size, rest);
+		return Board.Solve(Words(table, n));
 	}
 
 	[Fact]
