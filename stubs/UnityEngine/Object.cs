@@ -40,17 +40,13 @@ namespace UnityEngine
 		[System.NonSerialized] internal bool active = true;
 		[System.NonSerialized] internal RectTransform rectTransform;
 
-		public GameObject() : this("New Game Object") { }
-		public GameObject(string name, params System.Type[] types)
+		public GameObject(string name)
 		{
 			this.name = name;
 			rectTransform = new RectTransform();
 			rectTransform.gameObject = this;
 			components.Add(rectTransform);
-			foreach (System.Type t in types) AddComponent(t);
 		}
-
-		internal GameObject(string name, bool active) : this(name) { this.active = active; }
 
 		public Transform transform { get { return rectTransform; } }
 		public GameObject gameObject { get { return this; } }
@@ -195,8 +191,6 @@ namespace UnityEngine
 		internal float seconds;
 		public WaitForSeconds(float seconds) { this.seconds = seconds; }
 	}
-
-	public sealed class WaitForEndOfFrame : YieldInstruction { }
 
 	// A running coroutine: stepped by the engine after Update, as Unity does.
 	public sealed class Coroutine : YieldInstruction

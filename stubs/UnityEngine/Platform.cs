@@ -10,8 +10,6 @@ namespace UnityEngine
 		public static float time;
 		public static float deltaTime;
 		public static float realtimeSinceStartup { get { return time; } }
-		public static float unscaledTime { get { return time; } }
-		public static int frameCount { get { return UnityHost.Engine.frameCount; } }
 	}
 
 	// Mouse button 0 and keys as the host drives them; Down/Up flags last one frame.
@@ -49,11 +47,9 @@ namespace UnityEngine
 	{
 		public static NetworkReachability internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
 		public static string persistentDataPath { get; private set; }
-		public static string version = "1.0";
 		public static readonly List<string> OpenedURLs = new List<string>();
 
 		public static void OpenURL(string url) { OpenedURLs.Add(url); }
-		public static void Quit() { }
 
 		internal static void Reset(string path)
 		{
@@ -75,15 +71,10 @@ namespace UnityEngine
 			values = File.Exists(FilePath) ? JsonSerializer.Deserialize<Dictionary<string, string>>(File.ReadAllText(FilePath)) : new Dictionary<string, string>();
 		}
 		public static void Save() { File.WriteAllText(FilePath, JsonSerializer.Serialize(values)); }
-		public static bool HasKey(string key) { return values.ContainsKey(key); }
-		public static void DeleteKey(string key) { values.Remove(key); }
-		public static void DeleteAll() { values.Clear(); }
 		public static string GetString(string key, string defaultValue = "") { return values.TryGetValue(key, out string v) ? v : defaultValue; }
 		public static void SetString(string key, string value) { values[key] = value; }
 		public static int GetInt(string key, int defaultValue = 0) { return values.TryGetValue(key, out string v) && int.TryParse(v, out int i) ? i : defaultValue; }
 		public static void SetInt(string key, int value) { values[key] = value.ToString(); }
-		public static float GetFloat(string key, float defaultValue = 0) { return values.TryGetValue(key, out string v) && float.TryParse(v, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out float f) ? f : defaultValue; }
-		public static void SetFloat(string key, float value) { values[key] = value.ToString(System.Globalization.CultureInfo.InvariantCulture); }
 	}
 
 	public class TextAsset : Object
@@ -116,8 +107,6 @@ namespace UnityEngine
 		public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) { return new Sprite { texture = texture, rect = rect }; }
 	}
 
-	public class AudioClip : Object { }
-
 	public static class Resources
 	{
 		static string Root { get { return Path.Combine(System.AppContext.BaseDirectory, "Resources"); } }
@@ -136,7 +125,6 @@ namespace UnityEngine
 				s.name = name;
 				return s;
 			}
-			if (type == typeof(AudioClip)) return new AudioClip { name = name };
 			if (type == typeof(TextAsset) || type == typeof(Object)) return new TextAsset { name = name, bytes = File.ReadAllBytes(file) };
 			return null;
 		}
@@ -175,7 +163,6 @@ namespace UnityEngine
 	public class ParticleSystem : Component
 	{
 		public float duration = 1f;
-		public void Play() { }
 		public void Stop() { }
 	}
 

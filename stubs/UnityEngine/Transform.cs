@@ -11,7 +11,6 @@ namespace UnityEngine
 		[System.NonSerialized] internal readonly List<Transform> children = new List<Transform>();
 		public Vector3 localPosition;
 		public Vector3 localScale = Vector3.one;
-		public Vector3 localEulerAngles;
 
 		public Transform parent { get { return _parent; } set { SetParent(value, true); } }
 		public int childCount { get { return children.Count; } }
@@ -74,8 +73,6 @@ namespace UnityEngine
 			}
 			return t;
 		}
-
-		public bool IsChildOf(Transform p) { for (Transform t = this; t != null; t = t._parent) if (t == p) return true; return false; }
 	}
 
 	public sealed class RectTransform : Transform
@@ -134,13 +131,6 @@ namespace UnityEngine
 				sizeDelta += d;
 				anchoredPosition += Vector2.Scale(d, pivot);
 			}
-		}
-
-		public void SetSizeWithCurrentAnchors(int axis, float size)
-		{
-			Vector2 ps = ParentRect.size;
-			if (axis == 0) sizeDelta.x = size - ps.x * (anchorMax.x - anchorMin.x);
-			else sizeDelta.y = size - ps.y * (anchorMax.y - anchorMin.y);
 		}
 
 		public void GetLocalCorners(Vector3[] corners)
