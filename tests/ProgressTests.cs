@@ -71,7 +71,7 @@ public class ProgressTests
 		GameHost.Do("tap btn_Close", "tap btn_MainLevel", "tap PackItem_Starter");
 		PlayFromList(1, true);
 		string screen = Win("levels", 1);
-		Assert.Contains("10% of the STARTER pack done\n  Score: 0\n  Next\n  tap: btn_AfterWinSub\n", screen);
+		Assert.Contains("10 points in the STARTER pack\n  Score: 0\n  Next\n  tap: btn_AfterWinSub\n", screen);
 		Assert.Contains("Starter - 2", GameHost.Do("tap btn_AfterWinSub", "wait 2"));
 		Win("levels", 2);
 		GameHost.Do("wait 3");

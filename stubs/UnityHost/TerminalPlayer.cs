@@ -185,7 +185,7 @@ namespace UnityHost
 					if (row != null) sb.AppendLine(row + " ]");
 					continue;
 				}
-				if (go.transform.parent != null && go.transform.parent.parent == null) sb.AppendLine("[" + go.name.Replace("(Clone)", "") + "]");
+				if (go.transform.parent != null && (go.transform.parent.parent == null || (go.GetComponent<CanvasGroup>() is CanvasGroup own && own.ignoreParentGroups))) sb.AppendLine("[" + go.name.Replace("(Clone)", "") + "]");
 				string text = VisibleText(go);
 				if (text != null) sb.AppendLine("  " + text.Replace("\n", " / "));
 				if ((go.GetComponent<Button>() is Button b && b.IsInteractable()) || (go.GetComponent<InputField>() is InputField f && f.IsInteractable())
