@@ -143,30 +143,14 @@ namespace SYVORIX.UIFrame
 			return true;
 		}
 
-		private int disableCount;
-
 		public void SetDisable(float seconds = 0)
 		{
-			interactable = false;
-			disableCount++;
-			if (seconds > 0)
-			{
-				AY_ViewManager.main.StartCoroutine(AutoEnable(seconds, disableCount));
-			}
+			AY_ViewManager.main.DisableGroup(canvasGroup, seconds);
 		}
 
 		public void SetEnable()
 		{
 			interactable = true;
-		}
-
-		IEnumerator AutoEnable(float seconds, int count)
-		{
-			yield return new WaitForSeconds(seconds);
-			if (this != null && count == disableCount)
-			{
-				interactable = true;
-			}
 		}
 
 		public void SetIgnoreParentInteractable(bool ignore)

@@ -19,7 +19,7 @@ namespace SYVORIX.UIFrame
 		private AY_ScreenView currScreen;
 		private List<AY_ViewBase> dialogs = new List<AY_ViewBase>();
 		private AY_HudView loadingHud;
-		private int disableCount;
+		private Dictionary<CanvasGroup, int> disableCounts = new Dictionary<CanvasGroup, int>(ReferenceEqualityComparer.Instance);
 
 		private CanvasGroup canvasGroup
 		{
@@ -191,11 +191,21 @@ namespace SYVORIX.UIFrame
 		/// </summary>
 		public void SetDisable(float seconds = 0)
 		{
-			canvasGroup.interactable = false;
-			disableCount++;
+			DisableGroup(canvasGroup, seconds);
+		}
+
+		/// <summary>
+		/// Turns off a group's input; with a time it comes back by itself, unless the group was disabled again since.
+		/// </summary>
+		internal void DisableGroup(CanvasGroup group, float seconds)
+		{
+			int count;
+			disableCounts.TryGetValue(group, out count);
+			disableCounts[group] = ++count;
+			group.interactable = false;
 			if (seconds > 0)
 			{
-				StartCoroutine(AutoEnable(seconds, disableCount));
+				StartCoroutine(AutoEnable(group, seconds, count));
 			}
 		}
 
@@ -204,12 +214,12 @@ namespace SYVORIX.UIFrame
 			canvasGroup.interactable = true;
 		}
 
-		IEnumerator AutoEnable(float seconds, int count)
+		IEnumerator AutoEnable(CanvasGroup group, float seconds, int count)
 		{
 			yield return new WaitForSeconds(seconds);
-			if (count == disableCount)
+			if (group != null && disableCounts[group] == count)
 			{
-				canvasGroup.interactable = true;
+				group.interactable = true;
 			}
 		}
 
