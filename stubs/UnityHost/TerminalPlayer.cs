@@ -36,7 +36,11 @@ namespace UnityHost
 			string arg = line.Length > parts[0].Length ? line.Substring(parts[0].Length + 1) : string.Empty;
 			switch (parts[0])
 			{
-				case "tap": return Tap(arg);
+				case "tap":
+					// A last word *N taps N times, one frame apart.
+					int star = arg.LastIndexOf(" *"), times;
+					if (star < 0 || !int.TryParse(arg.Substring(star + 2), out times)) return Tap(arg);
+					return Tap(arg.Substring(0, star), times);
 				case "swipe": return Swipe(parts);
 				case "type": Input.Type(arg.Replace("\\b", "\b").Replace("\\n", "\n")); break;
 				case "back": Input.PressKey(KeyCode.Escape); break;
@@ -88,19 +92,22 @@ namespace UnityHost
 			foreach (T h in go.GetComponents<T>()) Engine.Guard(() => call(h));
 		}
 
-		public static string Tap(string name)
+		public static string Tap(string name, int times = 1)
 		{
-			GameObject go = Find<IPointerClickHandler>(name) ?? Find<IPointerDownHandler>(name);
-			if (go == null) return "nothing to tap called " + name;
-			if (go.GetComponent<Selectable>() is Selectable s && !s.IsInteractable()) return name + " is disabled just now (try wait 1)";
-			PointerEventData e = new PointerEventData { pointerPress = go };
-			Input.PressMouse();
-			Engine.Step();
-			Send<IPointerDownHandler>(go, h => h.OnPointerDown(e));
-			Input.ReleaseMouse();
-			Engine.Step();
-			Send<IPointerUpHandler>(go, h => h.OnPointerUp(e));
-			Send<IPointerClickHandler>(go, h => h.OnPointerClick(e));
+			for (int i = 0; i < times; i++)
+			{
+				GameObject go = Find<IPointerClickHandler>(name) ?? Find<IPointerDownHandler>(name);
+				if (go == null) return "nothing to tap called " + name;
+				if (go.GetComponent<Selectable>() is Selectable s && !s.IsInteractable()) return name + " is disabled just now (try wait 1)";
+				PointerEventData e = new PointerEventData { pointerPress = go };
+				Input.PressMouse();
+				Engine.Step();
+				Send<IPointerDownHandler>(go, h => h.OnPointerDown(e));
+				Input.ReleaseMouse();
+				Engine.Step();
+				Send<IPointerUpHandler>(go, h => h.OnPointerUp(e));
+				Send<IPointerClickHandler>(go, h => h.OnPointerClick(e));
+			}
 			Engine.Run(SettleTime);
 			return null;
 		}
