@@ -16,12 +16,12 @@ public class GridViewTests
 		root = new GameObject("Canvas");
 	}
 
-	// A 300x300 grid hosted as a screen hosts it: cols/rows are its layout counts (1, 0 = a vertical list).
-	AY_GridView Grid(int count, int cols = 1, int rows = 0)
+	// A 300 wide grid hosted as a screen hosts it: cols/rows are its layout counts (1, 0 = a vertical list).
+	AY_GridView Grid(int count, int cols = 1, int rows = 0, float height = 300)
 	{
 		GameObject go = new GameObject("Grid");
 		go.transform.SetParent(root.transform, false);
-		go.GetComponent<RectTransform>().sizeDelta = new Vector2(300, 300);
+		go.GetComponent<RectTransform>().sizeDelta = new Vector2(300, height);
 		AY_GridView grid = go.AddComponent<AY_GridView>();
 		Cloner.Set(grid, "m_padding", new RectOffset());
 		Cloner.Set(grid, "m_layoutHorizontal", cols);
@@ -53,7 +53,9 @@ public class GridViewTests
 	public void OnlyItemsInViewGetViewsAsTheListScrolls()
 	{
 		// Rows of 42 + 10 spacing: 300 px show items 0-5 of 20 (content 1030 high).
-		AY_GridView list = Grid(20);
+		AY_GridView list = Grid(19);
+		list.AddItem("item19");
+		Engine.Step();
 		Assert.Equal(Items(0, 5), Shown(list));
 		Assert.Contains("item3", TerminalPlayer.Screen());
 
@@ -65,6 +67,11 @@ public class GridViewTests
 		Engine.Step();
 		Assert.Equal(Items(7, 12), Shown(list));
 		Assert.Null(list.GetItem(0).gameObject);
+
+		// Back at the top, the views follow the range last built, not the one before the add.
+		list.GetComponent<ScrollRect>().normalizedPosition = new Vector2(0, 1);
+		Engine.Step();
+		Assert.Equal(Items(0, 5), Shown(list));
 	}
 
 	[Fact]
@@ -98,6 +105,15 @@ public class GridViewTests
 		Engine.Step();
 		Assert.Equal(new Vector2(1, 0), grid.GetComponent<ScrollRect>().normalizedPosition);
 		Assert.Equal(Items(8, 19), Shown(grid));
+
+		// Six rows fill 302 px: a list exactly as tall as its viewport stays at the top.
+		AY_GridView full = Grid(6, 1, 0, 302);
+		full.ScrollTo(0);
+		Engine.Step();
+		Assert.Equal(new Vector2(0, 1), full.GetComponent<ScrollRect>().normalizedPosition);
+		full.AddItem("item6");
+		Engine.Step();
+		Assert.Equal(Items(0, 5), Shown(full));
 	}
 
 	[Fact]
@@ -140,6 +156,14 @@ public class GridViewTests
 		Assert.Equal("3 item2", Selected(grid));
 		grid.SelectItem(6);
 		Assert.Equal("6 item7", Selected(grid));
+
+		// Changes in one frame, all in view: the views follow the list at the next frame.
+		AY_GridView four = Grid(4);
+		four.RemoveItem(3);
+		four.RemoveItem(2);
+		four.AddItem("item4");
+		Engine.Step();
+		Assert.Equal("item0,item1,item4", Shown(four));
 	}
 
 	[Fact]

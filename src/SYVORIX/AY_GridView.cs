@@ -1060,9 +1060,8 @@ public class AY_GridView : MonoBehaviour
 			{
 				itempos.y = itemIndex * (m_itemSize.y + m_spacing.y);
 			}
-			// When the content is no taller than the viewport, the divisor is zero or negative.
-			// The result is then clamped by the next line.
-			position.y = 1 - (itempos.y)/(contentSize.y - viewportSize.y);
+			// When the content is no taller than the viewport, there is nothing to scroll: the top.
+			position.y = contentSize.y > viewportSize.y ? 1 - (itempos.y)/(contentSize.y - viewportSize.y) : 1;
 			position.y = Mathf.Max(-0,Mathf.Min(1,position.y));
 		}else if(IsHorizontalLayout())
 		{
@@ -1107,12 +1106,10 @@ public class AY_GridView : MonoBehaviour
 	}
 	
 	/// <summary>
-	/// Captures the visible items before changing the list, so the next UpdateItems can see the
-	/// change.
+	/// The next UpdateItems sees the change through the live indices of the items it built last.
 	/// </summary>
 	public GridItem AddItem(string caption, Sprite icon = null, string desc = null, bool interactable = true, object args = null)
 	{
-		CaptureOldInViewItem();
 		GridItem item = GenerateGridItem(caption, icon, desc, interactable, args);
 		_dataCollection.Add(item);
 		return item;
@@ -1120,7 +1117,6 @@ public class AY_GridView : MonoBehaviour
 
 	public  GridItem AddItem(int index, string caption, Sprite icon = null, string desc = null, bool interactable = true, object args = null)
 	{
-		CaptureOldInViewItem();
 		GridItem item = GenerateGridItem(caption, icon, desc, interactable, args );
 		_dataCollection.Insert(index, item);
 		return item;
@@ -1128,13 +1124,11 @@ public class AY_GridView : MonoBehaviour
 
 	 public void RemoveItem(GridItem item)
 	{
-		CaptureOldInViewItem();
 		_dataCollection.Remove(item);
 	}
 
 	 public void RemoveItem(int index)
 	{
-		CaptureOldInViewItem();
 		_dataCollection.RemoveAt(index);
 	}
 	 
@@ -1274,8 +1268,8 @@ public class AY_GridView : MonoBehaviour
 	{
 		CalcInViewItems();
 	
-		// _oldInViewItems holds GridItem objects, and itemIndex is looked up live. After an insert
-		// or remove, the captured items report shifted indices, so this comparison fails and
+		// _oldInViewItems holds the GridItem objects built last, and itemIndex is looked up live.
+		// After an insert or remove, they report shifted indices, so this comparison fails and
 		// forces a rebuild even when the visible index range is unchanged.
 		if(EqualsItems(_inViewItemIndices, _oldInViewItems) == false)
 		{
@@ -1395,6 +1389,7 @@ public class AY_GridView : MonoBehaviour
 			// The item panel size was recalculated in CalcInViewItems; it is applied in the next
 			// ResizeContent.
 			requestResizeContent = true; 
+			CaptureOldInViewItem();
 		}
 	}
 
