@@ -40,8 +40,7 @@ public class ProgressTests
 	public void PackBoardsGroupPacksAndOpenOne()
 	{
 		GameHost.Start();
-		ViewPrefabs.Get("HomeScreen").GetComponent<HomeScreen>().m_PackScreenName = "PackWithBoardScreen";
-		UnityHost.Cloner.Set(ViewPrefabs.Get("SubLevelScreen").GetComponent<SubLevelScreen>(), "m_PackScreenName", "PackWithBoardScreen");
+		ViewPrefabs.SetPackScreen("PackWithBoardScreen");
 		// The open home screen was made before the change: go round to a new one.
 		string screen = GameHost.Do("tap btn_Close", "tap btn_MainLevel", "tap btn_Home", "tap btn_MainLevel");
 		Assert.Contains("[PackWithBoardScreen]\n  Back\n  Beginner\n  Starter\n  0/3\n  Garden\n  Explorer\n  Ocean\n", screen);

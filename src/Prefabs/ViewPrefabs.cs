@@ -36,6 +36,15 @@ public static partial class ViewPrefabs
 	}
 
 	/// <summary>
+	/// The pack screen that home and the level list open (a prefab setting in the scene).
+	/// </summary>
+	public static void SetPackScreen(string screenName)
+	{
+		Get("HomeScreen").GetComponent<HomeScreen>().m_PackScreenName = screenName;
+		Set(Get("SubLevelScreen").GetComponent<SubLevelScreen>(), "m_PackScreenName", screenName);
+	}
+
+	/// <summary>
 	/// The root of a view: full-screen, with its view component.
 	/// </summary>
 	static T View<T>(string name) where T : Component
