@@ -16,14 +16,15 @@ public class GridViewTests
 		root = new GameObject("Canvas");
 	}
 
-	// A 300 wide grid hosted as a screen hosts it: cols/rows are its layout counts (1, 0 = a vertical list).
-	AY_GridView Grid(int count, int cols = 1, int rows = 0, float height = 300)
+	// A grid hosted as a screen hosts it: cols/rows are its layout counts (1, 0 = a vertical list).
+	AY_GridView Grid(int count, int cols = 1, int rows = 0, float height = 300, float width = 300, Vector2 itemSize = default)
 	{
 		GameObject go = new GameObject("Grid");
 		go.transform.SetParent(root.transform, false);
-		go.GetComponent<RectTransform>().sizeDelta = new Vector2(300, height);
+		go.GetComponent<RectTransform>().sizeDelta = new Vector2(width, height);
 		AY_GridView grid = go.AddComponent<AY_GridView>();
 		Cloner.Set(grid, "m_padding", new RectOffset());
+		if (itemSize != default) Cloner.Set(grid, "m_itemSize", itemSize);
 		Cloner.Set(grid, "m_layoutHorizontal", cols);
 		Cloner.Set(grid, "m_layoutVertical", rows);
 		grid.Init();
@@ -114,6 +115,18 @@ public class GridViewTests
 		full.AddItem("item6");
 		Engine.Step();
 		Assert.Equal(Items(0, 5), Shown(full));
+
+		// A row of 4 items 92.5 wide fills 400 px, and 3 columns of 120 fit in 400: both stay at the left (and top).
+		AY_GridView row = Grid(4, 0, 1, 300, 400, new Vector2(92.5f, 42));
+		row.ScrollTo(0);
+		Engine.Step();
+		Assert.Equal(Vector2.zero, row.GetComponent<ScrollRect>().normalizedPosition);
+		Assert.Equal(Items(0, 3), Shown(row));
+		AY_GridView wide = Grid(30, 3, 0, 300, 400, new Vector2(120, 50));
+		wide.ScrollTo(0);
+		Engine.Step();
+		Assert.Equal(new Vector2(0, 1), wide.GetComponent<ScrollRect>().normalizedPosition);
+		Assert.Equal(Items(0, 20), Shown(wide));
 	}
 
 	[Fact]

@@ -1065,13 +1065,15 @@ public class AY_GridView : MonoBehaviour
 			position.y = Mathf.Max(-0,Mathf.Min(1,position.y));
 		}else if(IsHorizontalLayout())
 		{
-			position.x = itemIndex * (m_itemSize.x + m_spacing.x)/(contentSize.x - viewportSize.x) ;
+			// When the content is no wider than the viewport, there is nothing to scroll: the left.
+			position.x = contentSize.x > viewportSize.x ? itemIndex * (m_itemSize.x + m_spacing.x)/(contentSize.x - viewportSize.x) : 0;
 			position.x = Mathf.Max(-0,Mathf.Min(1,position.x));
 		}else if(IsGridLayout())
 		{
 			int[] layoutIndex = ItemLayoutIndexOf(itemIndex);
-			position.x = layoutIndex[0] * (m_itemSize.x + m_spacing.x)/(contentSize.x - viewportSize.x) ;
-			position.y = 1 - layoutIndex[1]* (m_itemSize.y + m_spacing.y)/(contentSize.y - viewportSize.y) ;
+			// An axis where the content is no larger than the viewport stays at the left or the top.
+			position.x = contentSize.x > viewportSize.x ? layoutIndex[0] * (m_itemSize.x + m_spacing.x)/(contentSize.x - viewportSize.x) : 0;
+			position.y = contentSize.y > viewportSize.y ? 1 - layoutIndex[1]* (m_itemSize.y + m_spacing.y)/(contentSize.y - viewportSize.y) : 1;
 			position.x = Mathf.Max(-0,Mathf.Min(1,position.x));
 			position.y = Mathf.Max(-0,Mathf.Min(1,position.y));
 		}
