@@ -33,6 +33,12 @@ public class GridViewTests
 		return grid;
 	}
 
+	// An item view as tall as ten px a letter of its caption, for a grid of measured sizes.
+	class CaptionSizedView : AY_GridView.AY_GridItemViewBase
+	{
+		public override Vector2 MeasureSize(AY_GridView.GridItem item) { return new Vector2(300, item.caption.Length * 10); }
+	}
+
 	// Captions of the live item views, in sibling order.
 	static string Shown(AY_GridView grid)
 	{
@@ -127,6 +133,28 @@ public class GridViewTests
 		Engine.Step();
 		Assert.Equal(new Vector2(0, 1), wide.GetComponent<ScrollRect>().normalizedPosition);
 		Assert.Equal(Items(0, 20), Shown(wide));
+
+		// Measured heights 100, 200, 100 less the last: item 1 starts at 110 of 310, in a 100 px list.
+		GameObject holder = new GameObject("Prefabs");
+		holder.SetActive(false);
+		GameObject sized = new GameObject("Sized");
+		sized.transform.SetParent(holder.transform, false);
+		sized.AddComponent<CaptionSizedView>();
+		new GameObject("Content").transform.SetParent(sized.transform, false);
+		GameObject go = new GameObject("Measured");
+		go.transform.SetParent(root.transform, false);
+		go.GetComponent<RectTransform>().sizeDelta = new Vector2(300, 100);
+		AY_GridView measured = go.AddComponent<AY_GridView>();
+		Cloner.Set(measured, "m_padding", new RectOffset());
+		Cloner.Set(measured, "m_itemPrefab", sized);
+		Cloner.Set(measured, "m_UseMeasuredItemSize", true);
+		measured.Init();
+		foreach (string caption in new[] { "aaaaaaaaaa", "bbbbbbbbbbbbbbbbbbbb", "cccccccccc" }) measured.AddItem(caption);
+		measured.RemoveItem(2);
+		Engine.Run(1);
+		measured.ScrollTo(1);
+		Engine.Step();
+		Assert.Equal(1 - 110f / 210f, measured.GetComponent<ScrollRect>().normalizedPosition.y, 4);
 	}
 
 	[Fact]
@@ -148,6 +176,7 @@ public class GridViewTests
 		AY_GridView grid = Grid(10);
 		int changed = -2;
 		grid.onSelectChanged.AddListener(i => changed = i);
+		Assert.Null(grid.selectedItem);
 		grid.allowMultipleSelection = true;
 		grid.SelectItem(8);
 		grid.SelectItem(2);

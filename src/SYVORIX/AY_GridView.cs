@@ -681,7 +681,7 @@ public class AY_GridView : MonoBehaviour
 			}
 			if(m_UseMeasuredItemSize)
 			{
-				itemsMeasuredSize.Remove(itemsMeasuredSize[value.index]);
+				itemsMeasuredSize.RemoveAt(value.index);
 			}
 		}else if(kind == ListChangedKind.Add || kind == ListChangedKind.Insert)
 		{
@@ -930,7 +930,7 @@ public class AY_GridView : MonoBehaviour
 		get{ return _selectedIndices.Length > 0 ? _selectedIndices[0] : -1; }
 	}
 	public GridItem selectedItem{
-		get{ return _dataCollection[selectedIndex]; }
+		get{ return selectedIndex >= 0 ? _dataCollection[selectedIndex] : null; }
 	}
 	public int[] selectedIndices{
 		get{ return _selectedIndices; }
@@ -1577,7 +1577,7 @@ public class AY_GridView : MonoBehaviour
 			scrollbarRect.anchorMax = Vector2.right;
 			scrollbarRect.pivot = Vector2.zero;
 			scrollbarRect.sizeDelta = new Vector2(0, 16);
-			scrollbarRect.GetComponent<Image>().color = new Color(204,204,204, 0.15f);
+			scrollbarRect.GetComponent<Image>().color = new Color(0.8f, 0.8f, 0.8f, 0.15f);
 			
 			scrollbarRect.Find("Sliding Area").GetComponent<RectTransform>().sizeDelta = new Vector2(-16, -16);
 			scrollbarRect.Find("Sliding Area/Handle").GetComponent<RectTransform>().sizeDelta = new Vector2(16, 16);
@@ -1593,7 +1593,7 @@ public class AY_GridView : MonoBehaviour
 			scrollbarRect.anchorMax = Vector2.one;
 			scrollbarRect.pivot = Vector2.one;
 			scrollbarRect.sizeDelta = new Vector2(16, 0);
-			scrollbarRect.GetComponent<Image>().color = new Color(204,204,204, 0.15f);
+			scrollbarRect.GetComponent<Image>().color = new Color(0.8f, 0.8f, 0.8f, 0.15f);
 			scrollbarRect.Find("Sliding Area").GetComponent<RectTransform>().sizeDelta = new Vector2(-16, -16);
 			scrollbarRect.Find("Sliding Area/Handle").GetComponent<RectTransform>().sizeDelta = new Vector2(16, 16);
 			scrollbarRect.Find("Sliding Area/Handle").GetComponent<UnityEngine.UI.Image>().color =  new Color(255, 255, 255, 0.5f);
