@@ -137,11 +137,12 @@ public class CoreController : MonoBehaviour
 
 	/// <summary>
 	/// On regaining focus, swiping pauses for one frame and any open selection is forced to finish,
-	/// since a mouse-up may have been missed while unfocused.
+	/// since a mouse-up may have been missed while unfocused. While a right word flies and falls,
+	/// swiping is already off and that sequence ends the selection itself.
 	/// </summary>
 	void OnApplicationFocus(bool isFocus)
 	{
-		if (isFocus)
+		if (isFocus && canSwipeChar)
 		{
 			canSwipeChar = false;
 			GameUtils.WaitForFramesDo(1, () =>
@@ -1224,14 +1225,15 @@ public class CoreController : MonoBehaviour
 
 	/// <summary>
 	/// The return value says whether the hint should be charged. It is false when nothing is
-	/// unopened, and false for an already solved level or a word answered before, though the letter
-	/// is still shown.
+	/// unopened or no word is left to hint (the last word answered, its boxes still opening), and
+	/// false for an already solved level or a word answered before, though the letter is still shown.
 	/// </summary>
 	public bool UseHint(bool saveHintInfo = true)
 	{
 		if(unopenedAnswerBoxes.Count < 1) return false;
 
 		int nextHintWordIndex = GetNextHintWordIndex();
+		if(nextHintWordIndex < 0) return false;
 
 		for(int i = 0; i < allAnswerBoxes.Count; i++)
 		{

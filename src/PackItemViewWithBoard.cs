@@ -22,6 +22,16 @@ public class PackItemViewWithBoard: AY_GridItemViewBase
     [SerializeField]
     private Sprite m_LastItemSprite;
 
+    // The middle rows' look, kept from the prefab for a cell reused after it showed the last row.
+    private Sprite _backSprite;
+    private Image.Type _backType;
+
+    void Awake()
+    {
+        _backSprite = m_BackImage.sprite;
+        _backType = m_BackImage.type;
+    }
+
     protected override void OnCommitData(GridItem item)
     {
         base.OnCommitData(item);
@@ -55,12 +65,18 @@ public class PackItemViewWithBoard: AY_GridItemViewBase
             }
         }
 
-        // Only the last cell gets the closing background and loses its divider line.
+        // Only the last cell gets the closing background and loses its divider line; the others get them back.
         if (item.itemIndex >= item.owner.itemCount - 1)
         {
             m_BackImage.sprite = m_LastItemSprite;
             m_BackImage.type = Image.Type.Sliced;
             m_LineGo.SetActive(false);
+        }
+        else
+        {
+            m_BackImage.sprite = _backSprite;
+            m_BackImage.type = _backType;
+            m_LineGo.SetActive(true);
         }
     }
 

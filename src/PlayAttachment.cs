@@ -28,7 +28,7 @@ public class PlayAttachment: MonoBehaviour, IAY_ViewAttachment
     void OnViewExitBegin()
     {
         // On exit the background returns to its parent's width before the transition plays.
-        m_AnswerBg.offsetMin = new Vector2(0, -10f);
+        m_AnswerBg.offsetMin = new Vector2(0, -400f);
         m_AnswerBg.offsetMax = new Vector2(0, -150f);
     }
 

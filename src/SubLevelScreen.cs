@@ -110,7 +110,8 @@ public class SubLevelScreen : AY_ScreenView
 		startPos = Mathf.Max(0, Mathf.Min(levelCount - cacheCount, startPos));
 
 		// thumbnailsCached turns true only after cacheCount callbacks have arrived; onLoadUpdated
-		// is held back in Update until then.
+		// is held back in Update until then, on every load.
+		thumbnailsCached = false;
 		int cmplCount = 0;
 		Action<Sprite> ThumbnailCallback = (Sprite sp) => {
 			cmplCount++;

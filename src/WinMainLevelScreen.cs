@@ -74,6 +74,22 @@ public class WinMainLevelScreen : AY_ScreenView
                     }
 	}
 
+	public override void OnUnload()
+	{
+		base.OnUnload();
+		// The pack icons were made for this screen: their textures and sprites go with it.
+		if (m_PackIconImage != null)
+		{
+			Destroy(m_PackIconImage.sprite.texture);
+			Destroy(m_PackIconImage.sprite);
+		}
+		if (m_NextPackIconImage != null)
+		{
+			Destroy(m_NextPackIconImage.sprite.texture);
+			Destroy(m_NextPackIconImage.sprite);
+		}
+	}
+
 	protected override void InitButton()
 	{
 		BtnActions.Add("btn_NextPack", BtnNextPack);
@@ -126,11 +142,11 @@ public class WinMainLevelScreen : AY_ScreenView
 	public static void BtnMainShareT()
 	{
 		GameUtils.WaitForFramesDo (1, () => {
-			// Unlike the Facebook path, this path never calls SetEnable, so input comes back only
-			// when the 3-second disable runs out.
 			AY_ViewManager.main.SetDisable( 3f );
 
 			ShareHelper.ShareStage(ShareHelper.Platform.Twitter, GameApp.player.SelectedMainLevel, (bool success, bool hasreward) => {
+				AY_ViewManager.main.SetEnable();
+
                 if (success && hasreward) {
 					GameUtils.WaitForSecondsDo(1f, () => {
 						int tmpShareGiftHint = AY_Data.GetInt("appparams", "share_gift_hint", ParamsUtils.GetDefault<int>("share_gift_hint"));

@@ -78,6 +78,17 @@ public class WinSubLevelDialog: AY_DialogView
         });
     }
 
+    public override void OnUnload()
+    {
+        base.OnUnload();
+        // The pack icon was made for this dialog: its texture and sprite go with it.
+        if (m_PackIconImage != null)
+        {
+            Destroy(m_PackIconImage.sprite.texture);
+            Destroy(m_PackIconImage.sprite);
+        }
+    }
+
     protected override void InitButton()
     {
         BtnActions.Add("btn_AfterWinSub", NormalClose);

@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 using RalbeVex.Public;
 using SYVORIX.UIFrame;
+using UnityHost;
 using Xunit;
 
 public class BoardTests
@@ -45,6 +46,8 @@ public class BoardTests
 		Assert.Contains("  [ _ _ _ _ ]\n", screen);
 
 		// T R P, back over R undoes P, then E E: TREE fills its boxes and P falls; APPLE can't be traced any more.
+		// The app comes back while TREE flies: that swipe is not ended a second time.
+		Engine.RunLater(() => Engine.Broadcast("OnApplicationFocus", true), 10);
 		screen = GameHost.Do("swipe 10 20 21 20 11 01");
 		Assert.Contains("  [ T R E E ]\n  [ _ _ _ _ _ ]\n", screen);
 		Assert.Contains("  [ . . 22:E ]\n  [ . . 12:P ]\n  [ 00:A 01:P 02:L ]\n", screen);
