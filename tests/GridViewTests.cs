@@ -16,8 +16,9 @@ public class GridViewTests
 		root = new GameObject("Canvas");
 	}
 
-	// A grid hosted as a screen hosts it: cols/rows are its layout counts (1, 0 = a vertical list).
-	AY_GridView Grid(int count, int cols = 1, int rows = 0, float height = 300, float width = 300, Vector2 itemSize = default)
+	// A grid hosted as a screen hosts it: cols/rows are its layout counts (1, 0 = a vertical list);
+	// an item prefab given is measured for each item's size.
+	AY_GridView Grid(int count, int cols = 1, int rows = 0, float height = 300, float width = 300, Vector2 itemSize = default, GameObject measuredItem = null)
 	{
 		GameObject go = new GameObject("Grid");
 		go.transform.SetParent(root.transform, false);
@@ -25,6 +26,11 @@ public class GridViewTests
 		AY_GridView grid = go.AddComponent<AY_GridView>();
 		Cloner.Set(grid, "m_padding", new RectOffset());
 		if (itemSize != default) Cloner.Set(grid, "m_itemSize", itemSize);
+		if (measuredItem != null)
+		{
+			Cloner.Set(grid, "m_itemPrefab", measuredItem);
+			Cloner.Set(grid, "m_UseMeasuredItemSize", true);
+		}
 		Cloner.Set(grid, "m_layoutHorizontal", cols);
 		Cloner.Set(grid, "m_layoutVertical", rows);
 		grid.Init();
@@ -141,14 +147,7 @@ public class GridViewTests
 		sized.transform.SetParent(holder.transform, false);
 		sized.AddComponent<CaptionSizedView>();
 		new GameObject("Content").transform.SetParent(sized.transform, false);
-		GameObject go = new GameObject("Measured");
-		go.transform.SetParent(root.transform, false);
-		go.GetComponent<RectTransform>().sizeDelta = new Vector2(300, 100);
-		AY_GridView measured = go.AddComponent<AY_GridView>();
-		Cloner.Set(measured, "m_padding", new RectOffset());
-		Cloner.Set(measured, "m_itemPrefab", sized);
-		Cloner.Set(measured, "m_UseMeasuredItemSize", true);
-		measured.Init();
+		AY_GridView measured = Grid(0, 1, 0, 100, 300, default, sized);
 		foreach (string caption in new[] { "aaaaaaaaaa", "bbbbbbbbbbbbbbbbbbbb", "cccccccccc" }) measured.AddItem(caption);
 		measured.RemoveItem(2);
 		Engine.Run(1);
