@@ -195,14 +195,12 @@ public class CoreController : MonoBehaviour
 			cb.HoverArea.name = this_pos;
 			cb.ClickArea.name = this_pos;
 
-			CharButton temp_cb = m_CharButtonPool.Pool[i].GetComponent<CharButton>();
-
-			temp_cb.ClickArea.Add<string>(OnCharBtnClick, cb.name, P_EventType.OnDown);
+			cb.ClickArea.Add<string>(OnCharBtnClick, cb.name, P_EventType.OnDown);
 
 			//这里是向下的一直不取消的
-			temp_cb.HoverArea.Add<string>(OnCharBtnClick, cb.name, P_EventType.OnDown);
+			cb.HoverArea.Add<string>(OnCharBtnClick, cb.name, P_EventType.OnDown);
 
-			temp_cb.HoverArea.Add<string>(OnCharBtnPointerEnter, cb.name, P_EventType.OnEnter);
+			cb.HoverArea.Add<string>(OnCharBtnPointerEnter, cb.name, P_EventType.OnEnter);
 		}
 
 		#endregion
@@ -376,11 +374,11 @@ public class CoreController : MonoBehaviour
 	/// <summary>
 	/// The flag forces the selection to end without a mouse-up.
 	/// </summary>
-	public void OnFinishSelect(bool fuck = false)
+	public void OnFinishSelect(bool force = false)
 	{
 		if(isMoving && canSwipeChar)
 		{
-			if (Input.GetMouseButtonUp(0) || fuck)
+			if (Input.GetMouseButtonUp(0) || force)
 			{
 				TryPressCount++;
 
@@ -851,8 +849,7 @@ public class CoreController : MonoBehaviour
 					if (m_LayoutParams[mapSize - 1].maxCountInLine > count + 1 + remain[0].Length)
 					{
 						count += 1 + remain[0].Length;
-						string s = remain[0];
-						wordsInThisLine.Add(s);
+						wordsInThisLine.Add(remain[0]);
 						remain.RemoveAt(0);
 					}
 					else
@@ -960,8 +957,7 @@ public class CoreController : MonoBehaviour
 		}
 		else
 		{
-			bool checkDataRight = LoadHintedInfo(levelHintInfoSplit);
-			if (checkDataRight)
+			if (LoadHintedInfo(levelHintInfoSplit))
 			{
 				isSolved = levelHintInfoSplit[levelHintInfoSplit.Length-1] == "1";
 				isSolutioned = levelHintInfoSplit[levelHintInfoSplit.Length - 2] == "1";
@@ -1022,13 +1018,13 @@ public class CoreController : MonoBehaviour
 
 	string GetNewHintInfo()
 	{
-		string levelHintInfo = "q";
+		string hintInfo = "q";
 		for (int i = 0; i < _levelInfo.words.Length; i++)
 		{
-			levelHintInfo += "_0_0";
+			hintInfo += "_0_0";
 		}
-		levelHintInfo += "_0_0";
-		return levelHintInfo;
+		hintInfo += "_0_0";
+		return hintInfo;
 	}
 
 	/// <summary>
@@ -1038,36 +1034,36 @@ public class CoreController : MonoBehaviour
 	bool LoadHintedInfo(string[] infoSplit)
 	{
 		wordHintedInfo = new int[_levelInfo.words.Length];
-		int temp_v = 0;
+		int hintedCount = 0;
 		for (int i = 0; i < wordHintedInfo.Length; i++)
 		{
 			if (gameMode == GameMode.Normal)
 			{
-				temp_v = int.Parse(infoSplit[1 + i]);
-				if (temp_v > _levelInfo.words[i].Length)
+				hintedCount = int.Parse(infoSplit[1 + i]);
+				if (hintedCount > _levelInfo.words[i].Length)
 				{
 					return false;
 				}
-				wordHintedInfo[i] = temp_v;
+				wordHintedInfo[i] = hintedCount;
 			}
 			else if (gameMode == GameMode.Daily)
 			{
-				temp_v = int.Parse(infoSplit[1 + i]);
-				if (temp_v > _levelInfo.words[i].Length)
+				hintedCount = int.Parse(infoSplit[1 + i]);
+				if (hintedCount > _levelInfo.words[i].Length)
 				{
 					return false;
 				}
-				wordHintedInfo[i] = temp_v;
+				wordHintedInfo[i] = hintedCount;
 			}
 			else if(gameMode == GameMode.Fetched)
 			{
-				temp_v = int.Parse(infoSplit[1 + i]);
-				if (temp_v > _levelInfo.words[i].Length)
+				hintedCount = int.Parse(infoSplit[1 + i]);
+				if (hintedCount > _levelInfo.words[i].Length)
 				{
 					return false;
 				}
 
-				wordHintedInfo[i] = temp_v;
+				wordHintedInfo[i] = hintedCount;
 			}
 		}
 		return true;
