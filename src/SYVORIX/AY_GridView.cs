@@ -131,7 +131,7 @@ public class AY_GridView : MonoBehaviour
 		GameObject obj;
 		if(m_itemPrefab)
 		{
-			obj = GameObject.Instantiate(m_itemPrefab) as GameObject;
+			obj = GameObject.Instantiate(m_itemPrefab);
 			AY_GameObjectUtils.SetParentAndAlign(obj, content.gameObject);
 			obj.name = m_itemPrefab.name + "_typical";
 		}
@@ -746,7 +746,7 @@ public class AY_GridView : MonoBehaviour
 	GameObject CreateDefaultItemView( GameObject parent)
 	{
 		var prefab = SYVORIXAssets.GetGridViewItem() ;
-		GameObject go = GameObject.Instantiate( prefab ) as GameObject;
+		GameObject go = GameObject.Instantiate( prefab );
 		AY_GameObjectUtils.SetParentAndAlign(go, parent);
 		return go;
 	}
@@ -990,7 +990,6 @@ public class AY_GridView : MonoBehaviour
 			List<int> indices = new List<int>(_selectedIndices);
 			if(allowMultipleSelection)
 			{
-				indices = new List<int>(_selectedIndices);
 				indices.Add(itemIndex);
 				indices.Sort();
 				_selectedIndices = indices.ToArray();
@@ -1031,8 +1030,7 @@ public class AY_GridView : MonoBehaviour
 	
 	public bool ItemInSelection(GridItem item)
 	{
-		bool inSelection =  (new List<int>(_selectedIndices)).IndexOf( ItemIndexOf(item) )!= -1;
-		return inSelection;
+		return (new List<int>(_selectedIndices)).IndexOf( ItemIndexOf(item) )!= -1;
 	}
 	
 	/// <summary>
@@ -1062,20 +1060,20 @@ public class AY_GridView : MonoBehaviour
 			}
 			// When the content is no taller than the viewport, there is nothing to scroll: the top.
 			position.y = contentSize.y > viewportSize.y ? 1 - (itempos.y)/(contentSize.y - viewportSize.y) : 1;
-			position.y = Mathf.Max(-0,Mathf.Min(1,position.y));
+			position.y = Mathf.Max(0,Mathf.Min(1,position.y));
 		}else if(IsHorizontalLayout())
 		{
 			// When the content is no wider than the viewport, there is nothing to scroll: the left.
 			position.x = contentSize.x > viewportSize.x ? itemIndex * (m_itemSize.x + m_spacing.x)/(contentSize.x - viewportSize.x) : 0;
-			position.x = Mathf.Max(-0,Mathf.Min(1,position.x));
+			position.x = Mathf.Max(0,Mathf.Min(1,position.x));
 		}else if(IsGridLayout())
 		{
 			int[] layoutIndex = ItemLayoutIndexOf(itemIndex);
 			// An axis where the content is no larger than the viewport stays at the left or the top.
 			position.x = contentSize.x > viewportSize.x ? layoutIndex[0] * (m_itemSize.x + m_spacing.x)/(contentSize.x - viewportSize.x) : 0;
 			position.y = contentSize.y > viewportSize.y ? 1 - layoutIndex[1]* (m_itemSize.y + m_spacing.y)/(contentSize.y - viewportSize.y) : 1;
-			position.x = Mathf.Max(-0,Mathf.Min(1,position.x));
-			position.y = Mathf.Max(-0,Mathf.Min(1,position.y));
+			position.x = Mathf.Max(0,Mathf.Min(1,position.x));
+			position.y = Mathf.Max(0,Mathf.Min(1,position.y));
 		}
 		normalizedPosition = new Vector2( position.x, position.y);
 		SetScrollPostion(normalizedPosition);
@@ -1090,7 +1088,7 @@ public class AY_GridView : MonoBehaviour
 
 	GridItem GenerateGridItem( string caption, Sprite icon = null, string desc = null, bool interactable = true, object args = null)
 	{
-		var item = new GridItem(){
+		return new GridItem(){
 			owner = this,
 			caption = caption,
 			icon = icon,
@@ -1098,13 +1096,11 @@ public class AY_GridView : MonoBehaviour
 			interactable = interactable,
 			args = args
 		};
-		return item ;
 	}
 
 	public GridItem GetItem(int itemIndex)
 	{
-		GridItem item = _dataCollection[itemIndex];
-		return item;
+		return _dataCollection[itemIndex];
 	}
 	
 	/// <summary>
@@ -1144,8 +1140,8 @@ public class AY_GridView : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Returns {row, col}, or {-1, -1} for an out-of-range index. In the modulo branches, the first
-	/// value cycles within a line and the second counts lines.
+	/// Returns {col, row}, or {-1, -1} for an out-of-range index. In the grid branches, the
+	/// remainder is the place within a line and the quotient counts lines.
 	/// </summary>
 	public int[] ItemLayoutIndexOf(int itemIndex)
 	{
@@ -1153,29 +1149,29 @@ public class AY_GridView : MonoBehaviour
 		{
 			return new int[]{-1,-1};
 		}
-		int col;
 		int row;
+		int col;
 		if(IsHorizontalLayout())
 		{
-			col = 0;
-			row = itemIndex;
+			row = 0;
+			col = itemIndex;
 		}else if(IsGridLayout())
 		{
 			if(GetGridStartAxis() == GridLayoutGroup.Axis.Vertical)
 			{
-				col = itemIndex % layoutVertical;
-				row = Mathf.FloorToInt( itemIndex / (float)layoutVertical);
+				row = itemIndex % layoutVertical;
+				col = Mathf.FloorToInt( itemIndex / (float)layoutVertical);
 			}else
 			{
-				col = Mathf.FloorToInt( itemIndex / (float)layoutHorizontal);
-				row = itemIndex % layoutHorizontal;
+				row = Mathf.FloorToInt( itemIndex / (float)layoutHorizontal);
+				col = itemIndex % layoutHorizontal;
 			}
 		}else
 		{
-			col = itemIndex;
-			row = 0;
+			row = itemIndex;
+			col = 0;
 		}
-		return new int[]{row, col};
+		return new int[]{col, row};
 	}
 	
 	public int[] ItemLayoutIndexOf(GridItem item)
@@ -1187,7 +1183,7 @@ public class AY_GridView : MonoBehaviour
 	{
 		if(inViewItemObjectDict.ContainsKey(item))
 		{
-			return inViewItemObjectDict[item].GetComponent<AY_GridItemViewBase>();
+			return inViewItemObjectDict[item];
 		}
 		return null;
 	}
@@ -1206,7 +1202,7 @@ public class AY_GridView : MonoBehaviour
 		GameObject obj;
 		if(m_itemPrefab)
 		{
-			obj = GameObject.Instantiate(m_itemPrefab) as GameObject;
+			obj = GameObject.Instantiate(m_itemPrefab);
 			AY_GameObjectUtils.SetParentAndAlign(obj, itemPanel.gameObject);
 			obj.name = m_itemPrefab.name + "_" + _dataCollection[itemIndex].caption;
 		}else
@@ -1292,7 +1288,7 @@ public class AY_GridView : MonoBehaviour
 			//remove old item view
 			foreach( GridItem item in removedItems )
 			{
-				AY_GridItemViewBase itemView = inViewItemObjectDict[item].GetComponent<AY_GridItemViewBase>();
+				AY_GridItemViewBase itemView = inViewItemObjectDict[item];
 				// Listeners are removed before the destroy call. The destroy is deferred to the
 				// end of the frame, and until then the view could still forward pointer events
 				// into this grid.
@@ -1318,7 +1314,7 @@ public class AY_GridView : MonoBehaviour
 			len = appendItemIndices.Count;
 			for(i=0; i<len; i++ )
 			{	
-				AY_GridItemViewBase itemView = CreateItemView( appendItemIndices[i] ).GetComponent<AY_GridItemViewBase>();
+				AY_GridItemViewBase itemView = CreateItemView( appendItemIndices[i] );
 				if(m_AnimParam.autoItemEnterAnim == true)
 				{
 					AddToEnterAnimQueue( itemView );
@@ -1553,8 +1549,8 @@ public class AY_GridView : MonoBehaviour
 			scrollRect.viewport = viewportRT;
 			
 			// Zero spacing lets the scrollbars sit directly at the viewport edge.
-			scrollRect.horizontalScrollbarSpacing = -0;
-			scrollRect.verticalScrollbarSpacing = -0;
+			scrollRect.horizontalScrollbarSpacing = 0;
+			scrollRect.verticalScrollbarSpacing = 0;
 		}
 	}
 	
