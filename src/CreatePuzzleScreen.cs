@@ -433,9 +433,8 @@ public class CreatePuzzleScreen : AY_ScreenView
         LevelInfo ret = new LevelInfo();
         LevelFactory.GenerateMap(old.mapSize, old.words);
         ret.FromJson(LevelFactory.GenerateMap(old.mapSize, old.words));
-        old = ret;
 
-        return old; 
+        return ret; 
     }
     private void BtnCreatePuzzleSend()
     {
@@ -486,17 +485,17 @@ public class CreatePuzzleScreen : AY_ScreenView
     /// </summary>
     private void CreatePuzzlePrefabInit()
     {
-        int sum = 7;
-        CPs = new U_CreatePuzzle[sum, sum];
-        for (int i = 0; i < sum*sum; i++)
+        int maxSize = 7;
+        CPs = new U_CreatePuzzle[maxSize, maxSize];
+        for (int i = 0; i < maxSize*maxSize; i++)
         {
             U_CreatePuzzle tempCP = GameObject.Instantiate(CreatePuzzlePrefab).GetComponent<U_CreatePuzzle>();
             tempCP.transform.SetParent(this.PuzzleGird.transform,true);
             tempCP.transform.localScale = Vector3.one;
             // Cell index i maps to (i/7, i%7), e.g. 10 becomes (1,3).
-            tempCP.position = new CharVector2(i/sum,i%sum);
+            tempCP.position = new CharVector2(i/maxSize,i%maxSize);
             tempCP.Close();
-            CPs[i/sum,i%sum] = tempCP; 
+            CPs[i/maxSize,i%maxSize] = tempCP; 
         }
     }
 

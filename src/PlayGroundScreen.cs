@@ -812,7 +812,7 @@ public class PlayGroundScreen : AY_ScreenView
 		Object.DestroyObject (particle.gameObject);
 	}
 
-	Vector2 GetLetterCenter (RectTransform trans)
+	Vector2 GetLetterHalfSize (RectTransform trans)
 	{
 		Vector3[] corners = new Vector3[4];
 		trans.GetWorldCorners (corners);
