@@ -44,12 +44,10 @@ public class LeaderBoardScreen : AY_ScreenView
         AY_ViewManager.SetLoadingHud(false, 8f); 
         if (viewManager.GetCurrScreen() == this)
         {
-            RectTransform LBTR = LBPool.gameObject.GetComponent<RectTransform>();
             int count = ret.Count>50?50:ret.Count;
             for (int i = 0; i < count; i++)
             {
-                U_LBPrefab tempPF = null;
-                tempPF = GameObject.Instantiate(LBPrefab).GetComponent<U_LBPrefab>();
+                U_LBPrefab tempPF = GameObject.Instantiate(LBPrefab).GetComponent<U_LBPrefab>();
                 tempPF.transform.SetParent(LBPool, true);
                 tempPF.transform.localScale = Vector3.one;
                 AllLBs.Add(tempPF);

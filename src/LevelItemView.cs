@@ -65,8 +65,6 @@ public class LevelItemView: AY_GridItemViewBase
 
         Hashtable args = item.args as Hashtable;
 
-        LevelInfo levelConfig = args["level"] as LevelInfo;
-
         int progressState = (int) args["progressState"];
 
         m_CaptionText.text = item.caption;

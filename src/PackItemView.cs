@@ -49,7 +49,7 @@ public class PackItemView: AY_GridItemViewBase
                 }
             }
 
-            GameObject comingObj = Instantiate(m_lastItemPrefab) as GameObject;
+            GameObject comingObj = Instantiate(m_lastItemPrefab);
             comingObj.name = "ComingSoon";
             RalbeVex.Utils.AY_GameObjectUtils.SetParentAndAlign(comingObj, parentTrans.gameObject);
             // Sibling index 0 puts the placeholder first under the content root, so it renders

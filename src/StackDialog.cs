@@ -40,14 +40,14 @@ public class StackDialog: AY_DialogView
         }
     }
 
-    private void OnArrowBtnClick(string t)
+    private void OnArrowBtnClick(string direction)
     {
-        if (t == "prev")
+        if (direction == "prev")
         {
             // The index is passed on unclamped, so range checks rest with the scroller.
             scroller.DoChange(scroller.GetCurrIndex() - 1);
         }
-        else if (t == "next")
+        else if (direction == "next")
         {
             scroller.DoChange(scroller.GetCurrIndex() + 1);
         }

@@ -121,9 +121,9 @@ public class SubLevelScreen : AY_ScreenView
 			}
 		};
 		if (m_CacheThumbnail)
-			for (int subLevel = startPos; subLevel < startPos + cacheCount; subLevel++)
+			for (int i = startPos; i < startPos + cacheCount; i++)
 			{
-				LevelThumbnailCreater.instance.FetchThumbnail(levelsInfo[subLevel].queue, levelsInfo[subLevel].mapSize, true, ThumbnailCallback);
+				LevelThumbnailCreater.instance.FetchThumbnail(levelsInfo[i].queue, levelsInfo[i].mapSize, true, ThumbnailCallback);
 			}
 		else
 			thumbnailsCached = true;

@@ -213,8 +213,7 @@ public class WinMainLevelScreen : AY_ScreenView
 			m_PackIconImage.color = new Color(1, 1, 1, 1);
 		}
 
-		int rewardHints = 0;
-		rewardHints = AY_Data.GetInt("appparams", "levelup_reward", ParamsUtils.GetDefault<int>("levelup_reward"));
+		int rewardHints = AY_Data.GetInt("appparams", "levelup_reward", ParamsUtils.GetDefault<int>("levelup_reward"));
 		// The bonus line is cleared when no pack reward was earned or the configured reward is
 		// below 1.
 		if (!winInfo.HasMainLevelReward || rewardHints < 1)

@@ -147,13 +147,13 @@ public class WinSubLevelDialog: AY_DialogView
                 subCount *= 2;
 
             // If the localized format is empty, the info line is cleared rather than formatted.
-            string mstr = AY_Localization.GetText("WinSubLevelA1", string.Empty);
-            m_InfoText.text = string.IsNullOrEmpty(mstr)
+            string infoFormat = AY_Localization.GetText("WinSubLevelA1", string.Empty);
+            m_InfoText.text = string.IsNullOrEmpty(infoFormat)
                 ? string.Empty
-                : string.Format(mstr, subCount, mainLevelName.ToUpper());
+                : string.Format(infoFormat, subCount, mainLevelName.ToUpper());
 
             levelMgr.ScoreGetByLevel(mainLevel, subLevel, out scoreFrom, out scoreTo);
-            SetDistanceText(scoreFrom);
+            SetScoreText(scoreFrom);
         }
         else
         {
@@ -161,11 +161,11 @@ public class WinSubLevelDialog: AY_DialogView
             // A replay shows the score of the level just below the player's top level.
             int level = GameApp.levelMgr.ConvertToLevel(GameApp.player.TopMainLevel, GameApp.player.TopSubLevel);
             levelMgr.ScoreGetByLevel(level - 1, out scoreTo);
-            SetDistanceText(scoreTo);
+            SetScoreText(scoreTo);
         }
     }
 
-    private void SetDistanceText(int count)
+    private void SetScoreText(int count)
     {
         if (m_ScoreText != null)
         {
