@@ -22,7 +22,7 @@ public static class ParamsUtils
 public static class ADHelper
 {
 	/// <summary>
-	/// Keeps a view clear of the ad banner when its mode asks for it (no banner is shown here: offset 0).
+	/// Keeps a view clear of the ad banner when its mode asks for it and the banner shows.
 	/// </summary>
 	public static void RectTransformFitAdBanner(int mode, RectTransform rect)
 	{
@@ -83,7 +83,7 @@ public class RateDialog : AY_DialogView
 }
 
 /// <summary>
-/// Shares through the social stand-in; only the first successful rewarded share per platform has a reward
+/// Shares through AY_Social; only the first successful rewarded share per platform has a reward
 /// (it sets "apprecorder" FBShare / TwitterShare).
 /// </summary>
 public static class ShareHelper
@@ -120,7 +120,7 @@ public static class ShareHelper
 }
 
 /// <summary>
-/// Sign-in over the sign-in stand-in: connect and disconnect events, invites and the leaderboard.
+/// Sign-in over AY_Facebook: connect and disconnect events, invites and the leaderboard.
 /// </summary>
 public static class FBHelper
 {

@@ -29,7 +29,7 @@ public static class HintMgr
 	}
 
 	/// <summary>
-	/// Adds hints; source and tag say where they came from (analytics), interval is the count-up pace of the real game's animation.
+	/// Adds hints; source and tag say where they came from (analytics), interval is the count-up pace of its animation.
 	/// </summary>
 	public static void IncreaseHint(int count, int source, string tag, float interval)
 	{

@@ -107,7 +107,7 @@ public class U_CreatePuzzle : MonoBehaviour
 }
 
 /// <summary>
-/// The picture of a made puzzle with its code, taken through the renderer stand-in and shared through the social stand-in.
+/// The picture of a made puzzle with its code, taken with ScreenCapture and shared through AY_Social.
 /// </summary>
 public class CreatePuzzleScreenshot : MonoBehaviour
 {

@@ -38,7 +38,7 @@ public class TitlePopAnim : ITitleAnim
 }
 
 /// <summary>
-/// Makes thumbnail sprites of boards, one pixel per cell (no renderer: a blank picture of the board's size), cached by board.
+/// Makes thumbnail sprites of boards, one pixel per cell (a blank picture of the board's size), cached by board.
 /// </summary>
 public class LevelThumbnailCreater
 {

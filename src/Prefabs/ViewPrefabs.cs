@@ -6,7 +6,7 @@ using RalbeVex.Public;
 using SYVORIX.UIFrame;
 
 /// <summary>
-/// The views' prefabs, built in code in their plainest working form: one static method per view name
+/// The views' prefabs, built in code: one static method per view name
 /// (in the partial files beside this one). They are built once under an inactive holder, like prefab assets.
 /// A view with no builder is a plain dialog: its text (the view name as text key) and btn_Close.
 /// </summary>

@@ -112,10 +112,9 @@ namespace SYVORIX.UIFrame
 		{
 			foreach (Button button in GetComponentsInChildren<Button>(true))
 			{
-				Button b = button;
-				if (b.GetComponentInParent<AY_ViewBase>() == this)
+				if (button.GetComponentInParent<AY_ViewBase>() == this)
 				{
-					b.onClick.AddListener(() => OnButtonClick(b.name));
+					button.onClick.AddListener(() => OnButtonClick(button.name));
 				}
 			}
 		}
